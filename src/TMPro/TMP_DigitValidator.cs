@@ -1,0 +1,20 @@
+namespace TMPro
+{
+    [System.Serializable]
+    public class TMP_DigitValidator : TMP_InputValidator
+    {
+        /// <summary>
+        /// Only ASCII digits pass, and each moves the caret by one; any other character yields the
+        /// null char.
+        /// </summary>
+        public override char Validate(ref string text, ref int pos, char ch)
+        {
+            if (ch >= '0' && ch <= '9')
+            {
+                pos += 1;
+                return ch;
+            }
+            return (char)0;
+        }
+    }
+}
