@@ -38,6 +38,23 @@ public class AIDragonController : DragonController
 	}
 
 	/// <summary>
+	/// Flees from the threats when they outweigh the prey, else heads for the prey; with neither,
+	/// the heading stays.
+	/// </summary>
+	private void Update()
+	{
+		if (Dragon.IsAlive == false)
+			return;
+
+		CheckSurrondings();
+
+		if (Threat.Interest > 0f && Threat.Interest > Prey.Interest)
+			Direction = Dragon.Position - Threat.Point;
+		else if (Prey.Interest > 0f)
+			Direction = Prey.Point - HeadPosition;
+	}
+
+	/// <summary>
 	/// Rebuilds both choices from scratch each call: Prey keeps only the single highest scorer,
 	/// Threat collects every rival with a positive score.
 	/// </summary>
@@ -142,7 +159,7 @@ public class AIDragonController : DragonController
 			var closeFactor = ratio;
 
 			// Classic mode scales chasing rivals down to 0.4 of the score.
-			var modeFactor = Drakesio.Game.Mode == Mode.Classic ? 0.4f : 1f;
+			var modeFactor = Drakesio.Game.Mode == GameMode.Classic ? 0.4f : 1f;
 
 			preyLevel = (
 				levelFactor * 0.4f
@@ -174,7 +191,7 @@ public class AIDragonController : DragonController
 			// Lower own level raises this: level 0 gives 1.0, level 9 gives 0.6.
 			var xpFactor = ((-Dragon.Level / 9f) + 1f) * .4f + .6f;
 
-			var modeFactor = Drakesio.Game.Mode == Mode.Classic ? 0.6f : 0.8f;
+			var modeFactor = Drakesio.Game.Mode == GameMode.Classic ? 0.6f : 0.8f;
 
 			threatLevel = (
 				levelFactor * 0.3f

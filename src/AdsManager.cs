@@ -224,13 +224,13 @@ public class AdsManager : MonoBehaviour
             // nothing.
             if (adEvent.tag == RewardedSegment.Continue.GetTag())
             {
-                RewardedAdLoaded(RewardedSegment.Continue);
+                RewardedAdLoaded?.Invoke(RewardedSegment.Continue);
                 return;
             }
 
             if (adEvent.tag == RewardedSegment.StartBigger.GetTag())
             {
-                RewardedAdLoaded(RewardedSegment.StartBigger);
+                RewardedAdLoaded?.Invoke(RewardedSegment.StartBigger);
             }
         }
     }

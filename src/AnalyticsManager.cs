@@ -57,8 +57,8 @@ public class AnalyticsManager : MonoBehaviour
 
     private void LogGameStartedEvent(GameMode mode)
     {
-        // Any mode other than Timed is logged as "royale".
-        var parameters = new Dictionary<string, object> { ["mode"] = mode == GameMode.Timed ? "timed" : "royale" };
+        // Any mode other than Classic is logged as "royale".
+        var parameters = new Dictionary<string, object> { ["mode"] = mode == GameMode.Classic ? "timed" : "royale" };
         FB.LogAppEvent("GameStarted", parameters: parameters);
     }
 
@@ -69,7 +69,7 @@ public class AnalyticsManager : MonoBehaviour
             ["score"] = score,
             ["kills"] = kills,
             ["level"] = level,
-            ["mode"] = mode == GameMode.Timed ? "timed" : "royale"
+            ["mode"] = mode == GameMode.Classic ? "timed" : "royale"
         };
         FB.LogAppEvent("GameCompleted", parameters: parameters);
     }

@@ -82,6 +82,16 @@ public class Clock : MonoBehaviour
     // MonoBehaviour functions
     //
 
+    private void OnEnable()
+    {
+        Drakesio.Finished += OnFinished;
+    }
+
+    private void OnDisable()
+    {
+        Drakesio.Finished -= OnFinished;
+    }
+
     private void Update()
     {
         if (!running)
@@ -113,6 +123,15 @@ public class Clock : MonoBehaviour
         Countdown(3);
         yield return new WaitForSeconds(3);
         running = true;
+    }
+
+    /// <summary>
+    /// A round that ends otherwise (the player's dragon removed) stops the clock too, so the next
+    /// Run starts again.
+    /// </summary>
+    private void OnFinished()
+    {
+        m_Running = false;
     }
 
     public void Countdown(int seconds)
