@@ -48,10 +48,21 @@ public abstract class Harness : IDisposable
     /// <summary>
     /// Loads the start-up scene and waits until the menu is there.
     /// </summary>
-    protected static void StartMenu()
+    protected static void StartMenu(float interstitialChance = 0.5f)
     {
         SceneManager.LoadScene(0);
+        Find<RemoteSettingsManager>("Drakesio").Set("m_InterstitialChance", interstitialChance);
         Engine.Advance(5f);
+    }
+
+    /// <summary>
+    /// Plays from the menu in that mode, up to the round's countdown.
+    /// </summary>
+    protected static void PlayRound(GameMode mode)
+    {
+        Drakesio.Game.Mode = mode;
+        Program.Click("Play");
+        Engine.Advance(1.5f);
     }
 
     protected static GameObject Find(string name)
