@@ -28,6 +28,7 @@ public abstract class Harness : IDisposable
     public void Dispose()
     {
         Engine.Reset();
+        File.Delete(prefsFile);
         Console.SetOut(console);
     }
 
