@@ -16,11 +16,14 @@ public abstract class Harness : IDisposable
 {
     private static readonly string prefsFile = Path.Combine(Path.GetTempPath(), $"arena-tests-{Environment.ProcessId}.json");
     private readonly TextWriter console = Console.Out;
+    private readonly TextWriter errorConsole = Console.Error;
     protected readonly StringWriter Output = new StringWriter();
+    private readonly StringWriter errors = new StringWriter();
 
     protected Harness()
     {
         Console.SetOut(Output);
+        Console.SetError(errors);
         File.Delete(prefsFile);
         NewRun();
     }
@@ -30,6 +33,9 @@ public abstract class Harness : IDisposable
         Engine.Reset();
         File.Delete(prefsFile);
         Console.SetOut(console);
+        Console.SetError(errorConsole);
+        // No message may have thrown along the way (the engine logs such exceptions and goes on).
+        Assert.Equal("", errors.ToString());
     }
 
     /// <summary>
