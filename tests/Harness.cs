@@ -82,6 +82,11 @@ public abstract class Harness : IDisposable
         return Find(name).GetComponent<T>();
     }
 
+    protected static System.Collections.Generic.List<Dragon> Rivals()
+    {
+        return Drakesio.Dragons.List.Where(dragon => !dragon.IsPlayer).ToList();
+    }
+
     protected static string[] Events(string name)
     {
         return FB.LoggedEvents.Where(e => e.name == name).Select(e => string.Join(",", e.parameters.Select(p => $"{p.Key}={p.Value}"))).ToArray();

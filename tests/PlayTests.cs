@@ -11,11 +11,6 @@ public class PlayTests : Harness
 {
     private Dragon player => Find<Dragon>("Player");
 
-    private static List<Dragon> Rivals()
-    {
-        return Drakesio.Dragons.List.Where(dragon => !dragon.IsPlayer).ToList();
-    }
-
     /// <summary>
     /// Starts a classic round with the player's dragon at the centre; the resources are moved away
     /// to the map's edge, and the rivals are kept only when asked.

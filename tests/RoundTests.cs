@@ -8,11 +8,6 @@ using Xunit;
 /// </summary>
 public class RoundTests : Harness
 {
-    private static List<Dragon> Rivals()
-    {
-        return Drakesio.Dragons.List.Where(dragon => !dragon.IsPlayer).ToList();
-    }
-
     [Fact]
     public void ClassicRoundCountsDownRunsTheClockToZeroReportsAndGoesBackToTheMenu()
     {
