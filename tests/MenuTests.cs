@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
-using Spine.Unity;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
