@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -18,7 +19,7 @@ public class Round : MonoBehaviour
 	private float menuDelay => m_MenuDelay;
 
 	/// <summary>
-	/// The player's last known rank, kept as the leaderboard reports it.
+	/// The player's last known rank, kept as the leaderboard reports it (in a classic round).
 	/// </summary>
 	private int position { get; set; }
 	private bool finished { get; set; }
@@ -68,6 +69,11 @@ public class Round : MonoBehaviour
 			return;
 
 		finished = true;
+
+		// In a battle royale the place is the number of rivals still in the round: 0 for the last dragon left.
+		if (Drakesio.Game.Mode == GameMode.BattleRoyale)
+			position = Drakesio.Dragons.List.Count(dragon => !dragon.IsPlayer);
+
 		Drakesio.Game.GameFinished(position, playerDragon.XP, playerDragon.KillsCount, playerDragon.Level);
 		StartCoroutine(BackToMenu());
 	}

@@ -39,24 +39,42 @@ public class RoundTests : Harness
     }
 
     [Fact]
-    public void BattleRoyaleEndsWithOneDragonLeftAndCountsItsPlace()
+    public void BattleRoyaleEndsWithOneDragonLeftOrWithThePlayersAndCountsItsPlace()
     {
         StartMenu();
+        var survivor = Drakesio.Skins.List.OfType<ObjectiveSkin>().Last();
+        void Feed(Dragon dragon)
+        {
+            var food = Drakesio.Resources.List.First(resource => resource.IsAlive && resource.XP == 20);
+            while (food.IsAlive)
+            {
+                dragon.Damage(food);
+            }
+        }
+
+        // Removed with the most XP while five rivals remain: sixth.
         PlayRound(GameMode.BattleRoyale);
         Engine.Advance(4f);
-        var survivor = Drakesio.Skins.List.OfType<ObjectiveSkin>().Last();
+        Feed(Find<Dragon>("Player"));
+        Find<RespawnController>("Player").Die();
+        Engine.Advance(5f);
+        Assert.Equal(6, survivor.Progress);
 
+        // The last dragon left, with less XP than the last rival removed: first.
+        PlayRound(GameMode.BattleRoyale);
+        Engine.Advance(4f);
         Rivals().Skip(1).ToList().ForEach(rival => rival.GetComponent<RespawnController>().Die());
         Engine.Step();
-        Assert.Empty(Events("GameCompleted"));
+        Assert.Single(Events("GameCompleted"));
+        Feed(Rivals().Single());
         Rivals().Single().GetComponent<RespawnController>().Die();
         Engine.Step();
 
-        Assert.Equal(new[] { "score=0,kills=0,level=0,mode=royale" }, Events("GameCompleted"));
+        Assert.Equal("score=0,kills=0,level=0,mode=royale", Events("GameCompleted").Last());
         Assert.True(survivor.Done);
         Find<RespawnController>("Player").Die();
         Engine.Step();
-        Assert.Single(Events("GameCompleted"));
+        Assert.Equal(2, Events("GameCompleted").Length);
         Engine.Advance(4.5f);
         Assert.NotNull(Find("Main"));
     }
