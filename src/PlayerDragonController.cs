@@ -1,10 +1,12 @@
+using UnityEngine;
+
 /// <summary>
 /// Steers the user's dragon: the direction is the drag from where the touch began. Releasing keeps
 /// the last direction.
 /// </summary>
 public class PlayerDragonController : DragonController
 {
-	private UnityEngine.Vector2 origin { get; set; }
+	private Vector2 origin { get; set; }
 
 	private void Update()
 	{

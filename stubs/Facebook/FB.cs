@@ -37,15 +37,12 @@ namespace Facebook.Unity
         {
         }
 
-        public static void LogAppEvent(string logEvent, float? valueToSum = null, Dictionary<string, object> parameters = null)
+        public static void LogAppEvent(string logEvent, Dictionary<string, object> parameters = null)
         {
             parameters = parameters ?? new Dictionary<string, object>();
             logged.Add((logEvent, parameters));
 
-            var text = "[analytics] " + logEvent;
-            if (valueToSum.HasValue)
-                text += " value=" + valueToSum.Value;
-            Debug.Log(text + string.Concat(parameters.Select(p => $" {p.Key}={p.Value}")));
+            Debug.Log("[analytics] " + logEvent + string.Concat(parameters.Select(p => $" {p.Key}={p.Value}")));
         }
 
         public static class Mobile

@@ -11,11 +11,7 @@ namespace UnityEngine
 
         public Transform transform => gameObject.transform;
 
-        public override string name
-        {
-            get => gameObject.name;
-            set => gameObject.name = value;
-        }
+        public override string name => gameObject.name;
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
 
@@ -85,16 +81,15 @@ namespace UnityEngine
     public sealed class Coroutine
     {
         readonly MonoBehaviour owner;
-        readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        readonly IEnumerator routine;
         double resumeAt;
-        Coroutine waitFor;
         int frame = -1;
         bool done;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
-            stack.Push(routine);
+            this.routine = routine;
         }
 
         internal void Tick()
@@ -104,54 +99,39 @@ namespace UnityEngine
                 Stop();
                 return;
             }
-            if (Time.frameCount > frame && Engine.Clock >= resumeAt - 1e-6 && (waitFor == null || waitFor.done))
+            if (Time.frameCount > frame && Engine.Clock >= resumeAt - 1e-6)
             {
                 Run();
             }
         }
 
+        // The game yields only null (the next frame) and WaitForSeconds.
         internal void Run()
         {
-            waitFor = null;
-            resumeAt = 0;
-            while (!done)
+            if (done)
             {
-                var top = stack.Peek();
-                bool more;
-                try
-                {
-                    more = top.MoveNext();
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                    Stop();
-                    return;
-                }
-                if (!more)
-                {
-                    stack.Pop();
-                    if (stack.Count == 0)
-                    {
-                        Stop();
-                    }
-                    continue;
-                }
-                frame = Time.frameCount;
-                switch (top.Current)
-                {
-                    case IEnumerator nested:
-                        stack.Push(nested);
-                        continue;
-                    case WaitForSeconds wait:
-                        resumeAt = Engine.Clock + wait.seconds;
-                        return;
-                    case Coroutine other:
-                        waitFor = other;
-                        return;
-                    default:
-                        return;
-                }
+                return;
+            }
+            resumeAt = 0;
+            frame = Time.frameCount;
+            bool more;
+            try
+            {
+                more = routine.MoveNext();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+                Stop();
+                return;
+            }
+            if (!more)
+            {
+                Stop();
+            }
+            else if (routine.Current is WaitForSeconds wait)
+            {
+                resumeAt = Engine.Clock + wait.seconds;
             }
         }
 

@@ -1,4 +1,5 @@
-// Host side of the engine stand-in (not Unity API): the frame loop, scenes, prefabs and the lifecycle messages.
+// Host side of the engine stand-in (not Unity API): the frame loop, scenes, prefabs and the lifecycle messages;
+// also Unity's SceneManager (UnityEngine.SceneManagement), which loads scenes through the builders registered here.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -21,7 +22,7 @@ namespace UnityEngine
         static List<Action> s_Posted = new List<Action>();
         static bool s_RemoteArmed = true;
 
-        public static float FrameStep { get; set; } = 1f / 30f;
+        public static float FrameStep { get; } = 1f / 30f;
 
         public static bool QuitRequested { get; set; }
 
@@ -55,7 +56,6 @@ namespace UnityEngine
         {
             Time.deltaTime = Time.smoothDeltaTime = FrameStep;
             Clock += FrameStep;
-            Time.time = (float)Clock;
             Time.frameCount++;
             Input.BeginFrame();
 
@@ -127,9 +127,8 @@ namespace UnityEngine
             s_Posted.Clear();
             Deferring = 0;
             Clock = 0;
-            Time.time = Time.deltaTime = Time.smoothDeltaTime = 0f;
+            Time.deltaTime = Time.smoothDeltaTime = 0f;
             Time.frameCount = 0;
-            FrameStep = 1f / 30f;
             QuitRequested = false;
             Input.Clear();
             Screen.SetSize(1080, 1920);

@@ -27,17 +27,11 @@ namespace UnityEngine
 
         public static bool operator !=(Object a, Object b) => !(a == b);
 
-        public static implicit operator bool(Object o) => o != null;
-
         public override bool Equals(object other) => ReferenceEquals(this, other);
 
         public override int GetHashCode() => m_Id;
 
         public override string ToString() => $"{name} ({GetType().Name})";
-
-        public static Object Instantiate(Object original) => Clone(original, null, false, default, default);
-
-        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false, default, default);
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false, default, default);
 

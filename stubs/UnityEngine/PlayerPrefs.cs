@@ -21,7 +21,6 @@ namespace UnityEngine
         // Host side: where Save writes; setting it reloads from the new file.
         public static string FilePath
         {
-            get => s_Path;
             set
             {
                 s_Path = value;
@@ -54,8 +53,6 @@ namespace UnityEngine
             Remove(key);
             Data.strings[key] = value;
         }
-
-        public static void DeleteAll() => s_Store = new Store();
 
         public static void Save()
         {

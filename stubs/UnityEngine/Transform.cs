@@ -14,11 +14,7 @@ namespace UnityEngine
 
         public Vector3 localScale { get; set; } = Vector3.one;
 
-        public Transform parent
-        {
-            get => parentT;
-            set => SetParent(value);
-        }
+        public Transform parent => parentT;
 
         public Vector3 position
         {
@@ -61,8 +57,6 @@ namespace UnityEngine
             }
             return t;
         }
-
-        public void SetParent(Transform p) => SetParent(p, true);
 
         public void SetParent(Transform p, bool worldPositionStays)
         {
@@ -111,6 +105,6 @@ namespace UnityEngine
         public Vector2 sizeDelta { get; set; }
 
         // Centred on the pivot, sized by sizeDelta.
-        public Rect rect => new Rect(-sizeDelta.x / 2f, -sizeDelta.y / 2f, sizeDelta.x, sizeDelta.y);
+        public Rect rect => new Rect { height = sizeDelta.y };
     }
 }

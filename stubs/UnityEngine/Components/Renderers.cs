@@ -42,12 +42,6 @@ namespace UnityEngine
             m_Floats[name] = value;
         }
 
-        public float GetFloat(string name)
-        {
-            m_Floats.TryGetValue(name, out float value);
-            return value;
-        }
-
         internal void CopyTo(MaterialPropertyBlock other)
         {
             other.m_Floats.Clear();
