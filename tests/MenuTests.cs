@@ -49,18 +49,21 @@ public class MenuTests : Harness
         StartMenu();
         var title = Find<CanvasGroup>("Title");
         var buttons = Find<CanvasGroup>("Buttons");
+        Find<FadeTransition>("Title").Set("m_Duration", 0.6f);
 
         Program.Click("Mode");
-        Assert.True(Find("Main").activeSelf);
         Assert.True(Find("ModeSelector").activeSelf);
         Engine.Advance(0.5f);
+        Assert.Equal(0f, buttons.alpha);
+        Assert.True(Find("Main").activeSelf);
+        Engine.Advance(0.2f);
 
         Assert.False(Find("Main").activeSelf);
         Assert.Equal((0f, 0f), (title.alpha, buttons.alpha));
         Assert.Equal(1f, Find<CanvasGroup>("ModeSelector").alpha);
 
         Program.Click("Close");
-        Engine.Advance(0.5f);
+        Engine.Advance(0.7f);
         Assert.True(Find("Main").activeSelf);
         Assert.Equal((1f, 1f), (title.alpha, buttons.alpha));
         Assert.False(Find("ModeSelector").activeSelf);
@@ -153,18 +156,6 @@ public class MenuTests : Harness
         StartMenu();
 
         Assert.DoesNotContain("[ads] showing banner", Output.ToString());
-    }
-
-    [Fact]
-    public void StartBiggerAdSetsTheFlagOnceWatched()
-    {
-        StartMenu();
-        Program.Click("StartBigger");
-        Engine.Step();
-
-        Assert.Equal(new[] { "placement=start-bigger" }, Events("WatchedRewardedVideo"));
-        Assert.True(Drakesio.Game.BiggerStart);
-        Assert.False(Drakesio.Game.BiggerStart);
     }
 
     [Fact]

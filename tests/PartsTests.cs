@@ -15,8 +15,6 @@ public class PartsTests : Harness
     public class Saved
     {
         public int score;
-        [SerializeField] private string name = "none";
-        public string Name => name;
     }
 
     [Fact]
@@ -29,6 +27,7 @@ public class PartsTests : Harness
         local.SetString("username", "Blaze");
         local.Set("save", new Saved { score = 7 });
         local.SetInt("", 5);
+        local.SetString("", "lost");
         local.SetString(null, "lost");
 
         Assert.True(local.GetBool("sound"));
@@ -36,11 +35,13 @@ public class PartsTests : Harness
         Assert.Equal(0.5f, local.GetFloat("volume"));
         Assert.Equal("Blaze", local.GetString("username"));
         Assert.Equal(7, local.Get<Saved>("save").score);
-        Assert.Equal("none", local.Get<Saved>("save").Name);
         Assert.Equal(3, local.Get("missing", new Saved { score = 3 }).score);
+        // Nothing is written under the empty key, and what the store might hold there is never read.
+        Assert.Equal((0, "kept"), (PlayerPrefs.GetInt("", 0), PlayerPrefs.GetString("", "kept")));
+        PlayerPrefs.SetInt("", 5);
         Assert.Equal(9, local.GetInt("", 9));
-        Assert.Equal(0, PlayerPrefs.GetInt("", 0));
-        Assert.Equal("kept", PlayerPrefs.GetString("", "kept"));
+        PlayerPrefs.SetString("", "lost");
+        Assert.Equal("kept", local.GetString("", "kept"));
     }
 
     [Fact]

@@ -138,7 +138,15 @@ public class PlayTests : Harness
     {
         StartRound(rivals: true);
         var hunter = Drakesio.Skins.List.OfType<CumulativeSkin>().Single();
-        var victim = Rivals()[0];
+        var (victim, killer, prey) = (Rivals()[0], Rivals()[1], Rivals()[2]);
+        // A rival's kill counts for the rival only, and a dead dragon gives nothing more.
+        while (prey.IsAlive)
+        {
+            killer.Damage(prey);
+        }
+        killer.Damage(prey);
+        Assert.Equal((prey.LevelInfo.Value, 1, 0), (killer.XP, killer.KillsCount, hunter.Progress));
+
         Rivals().Skip(1).ToList().ForEach(other => other.GetComponent<RespawnController>().Die());
         Freeze(victim);
         victim.transform.position = new Vector3(0f, 2.5f, 0f);
@@ -168,7 +176,9 @@ public class PlayTests : Harness
         Engine.Advance(0.5f);
         Assert.Equal("4- 0 Player", playerRow.GetComponentInChildren<TMPro.TextMeshProUGUI>().text);
         Assert.Equal(0f, playerRow.anchoredPosition.x);
-        Assert.StartsWith("20 ", Program.Show("Row3").Split(": ").Last().Split(" | ")[1]);
+        // Tied at 20, the rivals keep the order in which they got there.
+        var tied = Rivals().Take(3).Select(rival => "20 " + rival.Name);
+        Assert.Equal(tied, new[] { "Row1", "Row2", "Row3" }.Select(row => Program.Show(row).Split(" | ").Last()));
 
         TreesInTheFire(5);
         Engine.Advance(1.5f);
@@ -222,6 +232,7 @@ public class PlayTests : Harness
         StartMenu();
         Program.Click("StartBigger");
         Engine.Step();
+        Assert.Equal(new[] { "placement=start-bigger" }, Events("WatchedRewardedVideo"));
         PlayRound(GameMode.Classic);
         Assert.Equal((1, 1.2f), (player.Level, player.Radius));
         Find<RespawnController>("Player").Die();

@@ -111,9 +111,10 @@ public class RoundTests : Harness
         var rivals = Rivals();
         var player = Find<Dragon>("Player");
         player.transform.position = Vector3.zero;
-        rivals[0].transform.position = new Vector3(2f, 3f, 0f);
-        rivals[1].transform.position = new Vector3(20f, 0f, 0f);
-        for (int i = 2; i < rivals.Count; i++)
+        // The nearest come last in the order the rivals were registered.
+        rivals[4].transform.position = new Vector3(2f, 3f, 0f);
+        rivals[3].transform.position = new Vector3(20f, 0f, 0f);
+        for (int i = 0; i < 3; i++)
         {
             rivals[i].transform.position = new Vector3(-25f, -i * 4f, 0f);
         }
@@ -122,7 +123,7 @@ public class RoundTests : Harness
         var pointers = Engine.SceneObjects().Where(go => go.name == "Pointer(Clone)").ToList();
         Assert.Equal(3, pointers.Count);
         Assert.Single(pointers, pointer => !pointer.activeSelf);
-        var right = pointers.Single(pointer => pointer.activeSelf && pointer.GetComponentInChildren<TMPro.TextMeshPro>().text == rivals[1].Name);
+        var right = pointers.Single(pointer => pointer.activeSelf && pointer.GetComponentInChildren<TMPro.TextMeshPro>().text == rivals[3].Name);
         Assert.Equal(new Vector2(1080f / 1920f * 10f, 0f), (Vector2)right.transform.position);
         Assert.True(((Vector2)right.transform.up - new Vector2(1f, 0f)).magnitude < 0.001f);
     }

@@ -8,31 +8,6 @@ using Xunit;
 /// </summary>
 public class SkinsTests : Harness
 {
-    private static Dragon Dragon(string name)
-    {
-        return Build<Dragon>(name, dragon => dragon.gameObject.AddComponent<PlayerDragonController>());
-    }
-
-    [Fact]
-    public void KillsAddUpTowardsTheCumulativeSkin()
-    {
-        StartMenu();
-        var hunter = Drakesio.Skins.List.OfType<CumulativeSkin>().Single();
-        var player = Dragon("Player");
-        var victim = Dragon("Victim");
-        Engine.Step();
-
-        while (victim.IsAlive)
-        {
-            player.Damage(victim);
-        }
-        player.Damage(victim);
-
-        Assert.Equal((1, 1), (hunter.Progress, player.KillsCount));
-        Assert.Equal(victim.LevelInfo.Value, player.XP);
-        Assert.False(hunter.Done);
-    }
-
     [Fact]
     public void ObjectiveSkinKeepsTheBestPlaceOfItsModeAndUnlocksOnTheFirst()
     {
@@ -71,11 +46,14 @@ public class SkinsTests : Harness
 
         PlayAgainAfter(3);
         Assert.Equal(1, Faithful().Progress);
-        PlayAgainAfter(0);
-        Assert.Equal(1, Faithful().Progress);
         PlayAgainAfter(1);
         Assert.Equal(2, Faithful().Progress);
         Assert.True(Faithful().Done);
+
+        // A second run on the same day keeps the streak of 2 (read by a skin that needs 3 days).
+        var longer = new RetentionSkin("Faithful", null, 3);
+        longer.Setup();
+        Assert.Equal(2, longer.Progress);
     }
 
     [Fact]
