@@ -54,7 +54,7 @@ public static class Program
         switch (words[0])
         {
             case "wait":
-                Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
+                Engine.Advance(float.Parse(words[1], CultureInfo.InvariantCulture));
                 break;
             case "touch":
                 var point = new Vector2(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture));
@@ -82,17 +82,6 @@ public static class Program
             default:
                 Console.WriteLine($"? unknown command {words[0]}: wait SECONDS, touch X Y, release, key NAME, click NAME, show NAME, pause, resume, quit");
                 break;
-        }
-    }
-
-    /// <summary>
-    /// Game time passes only here, frame by frame, until the time is up or the game quits.
-    /// </summary>
-    public static void Wait(float seconds)
-    {
-        for (var frames = Mathf.CeilToInt(seconds / Engine.FrameStep); frames > 0 && !Engine.QuitRequested; frames--)
-        {
-            Engine.Step();
         }
     }
 

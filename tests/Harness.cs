@@ -87,6 +87,18 @@ public abstract class Harness : IDisposable
         return Drakesio.Dragons.List.Where(dragon => !dragon.IsPlayer).ToList();
     }
 
+    /// <summary>
+    /// The dragon burns a 20 XP resource down, wherever it stands.
+    /// </summary>
+    protected static void Feed(Dragon dragon)
+    {
+        var food = Drakesio.Resources.List.First(resource => resource.IsAlive && resource.XP == 20);
+        while (food.IsAlive)
+        {
+            dragon.Damage(food);
+        }
+    }
+
     protected static string[] Events(string name)
     {
         return FB.LoggedEvents.Where(e => e.name == name).Select(e => string.Join(",", e.parameters.Select(p => $"{p.Key}={p.Value}"))).ToArray();

@@ -165,14 +165,7 @@ public class PlayTests : Harness
         StartRound(rivals: true);
         Rivals().ForEach(Freeze);
         var playerRow = Find<RectTransform>("PlayerRow");
-        foreach (var rival in Rivals().Take(3))
-        {
-            var food = Drakesio.Resources.List.First(resource => resource.IsAlive && resource.XP == 20);
-            while (food.IsAlive)
-            {
-                rival.Damage(food);
-            }
-        }
+        Rivals().Take(3).ToList().ForEach(Feed);
         Engine.Advance(0.5f);
         Assert.Equal("4- 0 Player", playerRow.GetComponentInChildren<TMPro.TextMeshProUGUI>().text);
         Assert.Equal(0f, playerRow.anchoredPosition.x);

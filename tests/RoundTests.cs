@@ -43,14 +43,6 @@ public class RoundTests : Harness
     {
         StartMenu();
         var survivor = Drakesio.Skins.List.OfType<ObjectiveSkin>().Last();
-        void Feed(Dragon dragon)
-        {
-            var food = Drakesio.Resources.List.First(resource => resource.IsAlive && resource.XP == 20);
-            while (food.IsAlive)
-            {
-                dragon.Damage(food);
-            }
-        }
 
         // Removed with the most XP while five rivals remain: sixth.
         PlayRound(GameMode.BattleRoyale);

@@ -54,7 +54,7 @@ namespace DG.Tweening
                     step = current;
                     angle += 180f + Random.Range(-randomness, randomness);
                     float length = fadeOut ? strength * (1f - t) : strength;
-                    float radians = angle * System.MathF.PI / 180f;
+                    float radians = angle * Mathf.Deg2Rad;
                     offset = new Vector2(System.MathF.Cos(radians) * length, System.MathF.Sin(radians) * length);
                 }
                 target.anchoredPosition = new Vector2(from.x + offset.x, from.y + offset.y);

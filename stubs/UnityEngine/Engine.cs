@@ -97,11 +97,11 @@ namespace UnityEngine
             Input.EndFrame();
         }
 
-        // Steps frames until that much game time has passed.
+        // Steps frames until that much game time has passed, or until the game quits.
         public static void Advance(float seconds)
         {
             double end = Clock + seconds;
-            while (Clock < end - 1e-6)
+            while (Clock < end - 1e-6 && !QuitRequested)
             {
                 Step();
             }

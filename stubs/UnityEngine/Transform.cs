@@ -104,7 +104,7 @@ namespace UnityEngine
 
         public Vector2 sizeDelta { get; set; }
 
-        // Centred on the pivot, sized by sizeDelta.
+        // Only the height is kept: sizeDelta's.
         public Rect rect => new Rect { height = sizeDelta.y };
     }
 }
