@@ -143,7 +143,7 @@ public class AIDragonController : DragonController
 		if (otherDragon.Level <= Dragon.Level)
 		{
 			//level, other
-			var levelFactor = ((otherDragon.Level + 1) / (Dragon.Level + 1));
+			var levelFactor = ((otherDragon.Level + 1f) / (Dragon.Level + 1));
 
 			var otherDragonHealth = otherDragon.Health / otherDragon.LevelInfo.Health;
 			//healt, other (score increases with lower healthLevel)
@@ -179,7 +179,7 @@ public class AIDragonController : DragonController
 		if (otherDragon.Level >= Dragon.Level)
 		{
 			//level, other
-			var levelFactor = ((otherDragon.Level + 1) / (Dragon.Level + 1));
+			var levelFactor = ((otherDragon.Level + 1f) / (Dragon.Level + 1));
 
 			var otherDragonHealth = otherDragon.Health / otherDragon.LevelInfo.Health;
 			var myHealth = Dragon.Health / Dragon.LevelInfo.Health;

@@ -88,9 +88,10 @@ public class DragonsCounter : MonoBehaviour
     {
         Count--;
         // Removing the player's dragon raises Finishes directly, whatever the count and running
-        // state.
+        // state, and stops the round so that a later count of one raises no second Finishes.
         if (dragon.IsPlayer)
         {
+            m_Running = false;
             Drakesio.Finishes();
         }
     }

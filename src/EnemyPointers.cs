@@ -162,10 +162,11 @@ public class EnemyPointers : MonoBehaviour
         int removeIndex = dragons.FindIndex(other => other.GetInstanceID() == dragon.GetInstanceID());
         dragons.RemoveAt(removeIndex);
 
-        // Once rivals drop below the pool size, the pointer at the first unused index is
-        // destroyed. Update only reads indices below the smaller of count and dragons.Count.
+        // Once rivals drop below the pool size, the pointer at the first unused index is hidden
+        // and kept for a later rival. Update only reads indices below the smaller of count and
+        // dragons.Count.
         if (dragons.Count < count)
-            Destroy(pointers[dragons.Count].gameObject);
+            pointers[dragons.Count].Hide();
     }
 
     void OnLevelUp(int level)

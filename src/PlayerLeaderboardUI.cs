@@ -32,10 +32,10 @@ public class PlayerLeaderboardUI : MonoBehaviour
 	}
 	private Vector2 initialPosition { get; set; }
 	/// <summary>
-	/// int.MaxValue means "no rank seen yet", so the first update counts as coming from outside the
-	/// top three.
+	/// -1 means "no rank seen yet": Awake hid the row, so the first update counts as coming from
+	/// inside the top three.
 	/// </summary>
-	private int prevPosition { get; set; } = int.MaxValue;
+	private int prevPosition { get; set; } = -1;
 
 	private void Awake()
 	{
@@ -75,7 +75,7 @@ public class PlayerLeaderboardUI : MonoBehaviour
 		{
 			Show();
 		}
-		else if (prevPosition > 3 && prevPosition != player.Position)
+		else if (prevPosition >= 3 && prevPosition != player.Position)
 		{
 			Shake();
 		}

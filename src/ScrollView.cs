@@ -241,7 +241,8 @@ public class ScrollView : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
 			childRt.gameObject.SetActive(false);
 		}
 
-		firstIndex = 0;
+		m_FirstIndex = 0;
+		m_FirstElementIndex = 0;
 	}
 	private void Build()
 	{
@@ -361,7 +362,7 @@ public class ScrollView : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
 				{
 					// For example, with a 500 container and 100 rows, the last slot stops exactly
 					// at -400.
-					delta = Mathf.Max(0f, lastChild.anchoredPosition.y - elementsHeight + containerHeight);
+					delta = Mathf.Max(0f, -containerHeight + elementsHeight - lastChild.anchoredPosition.y);
 				}
 
 				var isOn = false;
@@ -385,7 +386,7 @@ public class ScrollView : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
 				}
 				else if (lastChild.anchoredPosition.y + delta <= containerHeight - elementsHeight)
 				{
-					delta = Mathf.Min(0f, lastChild.anchoredPosition.y + elementsHeight - containerHeight);
+					delta = Mathf.Min(0f, containerHeight - elementsHeight - lastChild.anchoredPosition.y);
 				}
 
 				var isOn = false;

@@ -17,13 +17,14 @@ public class Threat
 		get
 		{
 			var point = Vector2.zero;
+			var liveInterest = 0f;
 
 			for (int d = 0; d < count; d++)
 			{
 				var dragon = dragons[d];
 
-				// Dead entries are skipped without renormalising, so the weights left sum to under
-				// 1 and the point drifts toward the origin.
+				// Dead entries are skipped, and the weights of the live ones are renormalised below
+				// so that the point stays among them.
 				if (dragon == null || dragon.IsAlive == false)
 					continue;
 
@@ -31,9 +32,10 @@ public class Threat
 				var localPoint = dragon.Position * localInterest;
 
 				point += localPoint;
+				liveInterest += localInterest;
 			}
 
-			return point;
+			return liveInterest > 0f ? point / liveInterest : point;
 		}
 	}
 

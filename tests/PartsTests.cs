@@ -86,6 +86,14 @@ public class PartsTests : Harness
         Drag(-50f, 40);
         AssertRowsInOrder(0);
         Assert.Equal(0f, scroll.Children.Max(row => row.anchoredPosition.y));
+
+        // Cleared after the rows went round, the list starts again from its first element.
+        Drag(50f, 20);
+        scroll.Clear();
+        scroll.ElementsCount = 30;
+        AssertRowsInOrder(0);
+        Drag(50f, 20);
+        AssertRowsInOrder(top);
     }
 
     [Fact]
@@ -118,7 +126,7 @@ public class PartsTests : Harness
         int caret = 0;
         Assert.Equal('7', validator.Validate(ref text, ref caret, '7'));
         Assert.Equal((char)0, validator.Validate(ref text, ref caret, 'x'));
-        Assert.Equal(1, caret);
+        Assert.Equal(("7", 1), (text, caret));
 
         for (int i = 0; i < 50; i++)
         {

@@ -131,6 +131,33 @@ public class PlayTests : Harness
         player.TakeDamage(27f);
         Engine.Step();
         Assert.True(Angle(rival.Direction, player.Position - rival.Position) < 15f);
+
+        // A weaker dragon scores higher as prey one level nearer, and a stronger one as a threat
+        // one level further up, than when their levels are equal.
+        var ai = (AIDragonController)rival.Controller;
+        food.transform.position = new Vector3(0f, -29f, 0f);
+        player.Spawn();
+        for (int i = 0; i < 3; i++)
+        {
+            Feed(rival);
+        }
+        ai.CheckSurrondings();
+        var twoLevelsDown = ai.Prey.Interest;
+        Feed(player);
+        Feed(player);
+        ai.CheckSurrondings();
+        Assert.True(ai.Prey.Interest > twoLevelsDown);
+
+        Feed(player);
+        ai.CheckSurrondings();
+        var equal = ai.Threat.Interest;
+        for (int i = 0; i < 3; i++)
+        {
+            Feed(player);
+        }
+        ai.CheckSurrondings();
+        Assert.Equal((2, 3), (rival.Level, player.Level));
+        Assert.True(ai.Threat.Interest > equal);
     }
 
     [Fact]
@@ -172,6 +199,15 @@ public class PlayTests : Harness
         // Tied at 20, the rivals keep the order in which they got there.
         var tied = Rivals().Take(3).Select(rival => "20 " + rival.Name);
         Assert.Equal(tied, new[] { "Row1", "Row2", "Row3" }.Select(row => Program.Show(row).Split(" | ").Last()));
+
+        // A row whose first report puts the player outside the top three slides in.
+        var lateRow = Compose.Make<RectTransform>("LateRow");
+        lateRow.gameObject.SetActive(false);
+        lateRow.gameObject.AddComponent<PlayerLeaderboardUI>().Set("m_HideX", -400f).Set("m_Text", Compose.Text("Text", lateRow)).Set("m_Leaderboard", Find<Leaderboard>("Leaderboard"));
+        lateRow.gameObject.SetActive(true);
+        Feed(Rivals()[3]);
+        Engine.Advance(0.5f);
+        Assert.Equal((0f, "5- 0 Player"), (lateRow.anchoredPosition.x, lateRow.GetComponentInChildren<TMPro.TextMeshProUGUI>().text));
 
         TreesInTheFire(5);
         Engine.Advance(1.5f);

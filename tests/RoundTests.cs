@@ -44,13 +44,17 @@ public class RoundTests : Harness
         StartMenu();
         var survivor = Drakesio.Skins.List.OfType<ObjectiveSkin>().Last();
 
-        // Removed with the most XP while five rivals remain: sixth.
+        // Removed with the most XP while five rivals remain: sixth, and the round finishes once.
+        var finishes = 0;
+        System.Action finished = () => finishes++;
+        Drakesio.Finished += finished;
         PlayRound(GameMode.BattleRoyale);
         Engine.Advance(4f);
         Feed(Find<Dragon>("Player"));
         Find<RespawnController>("Player").Die();
         Engine.Advance(5f);
-        Assert.Equal(6, survivor.Progress);
+        Drakesio.Finished -= finished;
+        Assert.Equal((6, 1), (survivor.Progress, finishes));
 
         // The last dragon left, with less XP than the last rival removed: first.
         PlayRound(GameMode.BattleRoyale);
@@ -118,6 +122,14 @@ public class RoundTests : Harness
         var right = pointers.Single(pointer => pointer.activeSelf && pointer.GetComponentInChildren<TMPro.TextMeshPro>().text == rivals[3].Name);
         Assert.Equal(new Vector2(1080f / 1920f * 10f, 0f), (Vector2)right.transform.position);
         Assert.True(((Vector2)right.transform.up - new Vector2(1f, 0f)).magnitude < 0.001f);
+
+        // Rivals gone below the pool size leave their arrows for a rival that comes later.
+        rivals.Skip(1).ToList().ForEach(rival => rival.GetComponent<RespawnController>().Die());
+        Engine.Step();
+        var late = Object.Instantiate(rivals[0].gameObject, new Vector3(25f, 0f, 0f), Quaternion.identity, rivals[0].transform.parent).GetComponent<Dragon>();
+        Engine.Advance(0.6f);
+        var shown = Engine.SceneObjects().Where(go => go.name == "Pointer(Clone)" && go.activeSelf);
+        Assert.Equal(new[] { rivals[0].Name, late.Name }, shown.Select(pointer => pointer.GetComponentInChildren<TMPro.TextMeshPro>().text).OrderBy(name => name == late.Name));
     }
 
     [Fact]
