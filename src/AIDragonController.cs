@@ -106,9 +106,9 @@ public class AIDragonController : DragonController
 			if (interest > Prey.Interest)
 				Prey.Set(otherDragon, interest);
 
-			var interest2 = GetThreatLevel(otherDragon);
-			if (interest2 > 0)
-				Threat.Add(otherDragon, interest2);
+			var threatInterest = GetThreatLevel(otherDragon);
+			if (threatInterest > 0)
+				Threat.Add(otherDragon, threatInterest);
 		}
 	}
 
@@ -155,8 +155,7 @@ public class AIDragonController : DragonController
 			var xpFactor = (Dragon.Level / 9f) * 0.4f + 0.6f;
 
 			//healthRatio (score increases with lower otherDragon's healthLevel)
-			var ratio = myHealth / otherDragonHealth;
-			var closeFactor = ratio;
+			var closeFactor = myHealth / otherDragonHealth;
 
 			// Classic mode scales chasing rivals down to 0.4 of the score.
 			var modeFactor = Drakesio.Game.Mode == GameMode.Classic ? 0.4f : 1f;
@@ -185,8 +184,7 @@ public class AIDragonController : DragonController
 			var myHealth = Dragon.Health / Dragon.LevelInfo.Health;
 
 			//healthRatio
-			var ratio = otherDragonHealth / myHealth;
-			var closeFactor = ratio;
+			var closeFactor = otherDragonHealth / myHealth;
 
 			// Lower own level raises this: level 0 gives 1.0, level 9 gives 0.6.
 			var xpFactor = ((-Dragon.Level / 9f) + 1f) * .4f + .6f;

@@ -26,9 +26,9 @@ public class ComponentsManager<T> where T : MonoBehaviour
         var instanceID = gameObject.GetInstanceID();
 
         // Returns null when the GameObject has nothing registered.
-        dictionary.TryGetValue(instanceID, out var resource);
+        dictionary.TryGetValue(instanceID, out var component);
 
-        return resource;
+        return component;
     }
 
     public bool Register(T component)

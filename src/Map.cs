@@ -79,15 +79,15 @@ public class Map : MonoBehaviour
 
     void SetMasksSize(float radius)
     {
-        Transform fogsRoot = transform.Find("Masks");
+        Transform masksRoot = transform.Find("Masks");
 
-        if (fogsRoot != null)
+        if (masksRoot != null)
         {
-            int count = fogsRoot.childCount;
+            int count = masksRoot.childCount;
 
             for (int i = 0; i < count; ++i)
             {
-                Transform child = fogsRoot.GetChild(i).transform;
+                Transform child = masksRoot.GetChild(i);
                 // Each mask is slightly larger than the one before: with radius 10, child 0 is
                 // 10.1 and child 1 is 10.2.
                 float value = radius + (0.1f * (i + 1));

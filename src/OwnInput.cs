@@ -44,10 +44,10 @@ public static class OwnInput
         get
         {
             // Each axis is divided by its own screen size, giving 0–1 on both.
-            var m_Position = (IsTouching ? Input.GetTouch(0).position : Vector2.zero);
-            m_Position.x /= Screen.width;
-            m_Position.y /= Screen.height;
-            return m_Position;
+            var position = IsTouching ? Input.GetTouch(0).position : Vector2.zero;
+            position.x /= Screen.width;
+            position.y /= Screen.height;
+            return position;
         }
     }
 }

@@ -102,10 +102,10 @@ public class RemoteSettingsManager : MonoBehaviour
         {
             get
             {
-                var l = new List<string>();
-                l.AddRange(array1);
-                l.AddRange(array2);
-                return l.ToArray();
+                var names = new List<string>();
+                names.AddRange(array1);
+                names.AddRange(array2);
+                return names.ToArray();
             }
         }
     }
