@@ -57,7 +57,6 @@ public class Leaderboard : MonoBehaviour {
 		Shrink?.Invoke(players.Count);
 	}
 	void OnPlayerXP(Player player, int xp) {
-		int id = player.ID;
 		int position = player.Position;
 		if (position <= 0) {
 			Changed?.Invoke(player);

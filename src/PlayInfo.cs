@@ -23,8 +23,7 @@ public class PlayInfo
         }
         set
         {
-            var val = (int)value;
-            Drakesio.Local.SetInt("gameMode", val);
+            Drakesio.Local.SetInt("gameMode", (int)value);
 
             m_Mode = value;
         }

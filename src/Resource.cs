@@ -153,6 +153,6 @@ public class Resource : MonoBehaviour, Entity
 
     void OnDrawGizmos()
     {
-        OwnDebug.DrawCircle((Vector3)Position, Radius, new Color(0f, 1f, 1f, 0.7f), 30);
+        OwnDebug.DrawCircle(Position, Radius, new Color(0f, 1f, 1f, 0.7f), 30);
     }
 }

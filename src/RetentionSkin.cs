@@ -35,7 +35,7 @@ public class RetentionSkin : Skin
     /// <summary>
     /// Target 2 gets the "tomorrow" wording and is marked secret.
     /// </summary>
-    public RetentionSkin(string name, Spine.Unity.SkeletonDataAsset skeletonAsset, int target) : base(skeletonAsset, name, target == 2 ? $"Play again tomorrow" : $"Play {target} consecutive days", target, false, true, target == 2 ? true : false)
+    public RetentionSkin(string name, Spine.Unity.SkeletonDataAsset skeletonAsset, int target) : base(skeletonAsset, name, target == 2 ? "Play again tomorrow" : $"Play {target} consecutive days", target, false, true, target == 2)
     {
         key = name + "-ls";
     }
@@ -45,7 +45,7 @@ public class RetentionSkin : Skin
         var currentSession = DateTime.Now.Date;
         // Whole calendar days since the last session. A first launch against MinValue gives a huge
         // delta and starts the streak at 1.
-        var delta = (int)(currentSession - lastSession).Days;
+        var delta = (currentSession - lastSession).Days;
         // The next day extends the streak, and the same day (0) leaves it unchanged.
         if (delta == 1)
         {
